@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class BulletController : MonoBehaviour {
+	public static int EnemyDead = 0;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GamePlayUIController : MonoBehaviour {
+	public GameObject Controls;
+
+	public void HideControls ()
+	{
+		Controls.SetActive (false);
+	}
+}
