@@ -86,7 +86,7 @@ public class JobTests : Level {
 	{
 		Build (2);
 		Play ();
-		Assert.True (Robot2.activeSelf && Hd.SecondRobotFinalParking.activeSelf && Manager.RobotControl.activeSelf && Truck.GetComponent<VehicleControl> ().enabled);
+		Assert.True (Robot2.activeSelf && Hd.SecondRobotFinalParking.activeSelf && Manager.RobotControl.activeSelf && Truck.GetComponent<VehicleControl> ().enabled && WinPanel.activeSelf);
 		Assert.Equal ((1, 2, 0.1f, 0.03f), (PlayerManager.PlayerNo, HurdelDetection.RoboPark, Park, Drag));
 	}
 
@@ -104,7 +104,8 @@ public class JobTests : Level {
 	{
 		Begin (1);
 		Send (Robot, "OnTriggerStay", Finish);
-		Assert.Equal (("Idle", 1, 0.1f, true), (State (Robot), HurdelDetection.RoboPark, Park, Hd.ParkSlider.activeSelf));
+		Run (2.1f);
+		Assert.Equal (("Idle", 1, 0.1f, true), (State (Robot), HurdelDetection.RoboPark, Park, Hd.ParkSlider.activeSelf && WinPanel.activeSelf));
 	}
 
 	[Fact]
@@ -184,7 +185,6 @@ public class JobTests : Level {
 	public void EnemyDiesOnceFromBullets ()
 	{
 		Begin (1);
-		EnemyAt (20);
 		for (int i = 0; i < 3; i++)
 			Enemy.SendMessage ("OnCollisionEnter", new Collision (Bullet));
 		Run (2);

@@ -78,7 +78,7 @@ public class EnemyRobotScript : MonoBehaviour {
 				ShootPlayer();
 				RoboFlash.SetActive (false);
 			}
-		} else {
+		} else if (!isDead) {
 			hm.Resume ();
 			anim.Play ("walk");
 		}

@@ -149,7 +149,7 @@ public class HurdelDetection : MonoBehaviour {
 				if (RoboPark == 1) {
 					ParkSlider.gameObject.SetActive (true);
 					ParkSlider.GetComponent<Slider>().value += .1f;
-					if(ParkSlider.GetComponent<Slider>().value >= 10)
+					if(ParkSlider.GetComponent<Slider>().value >= .1f)
 					{
 						StartCoroutine(WinWait());
 					}
@@ -177,7 +177,7 @@ public class HurdelDetection : MonoBehaviour {
 					Debug.Log ("RoboPark" + RoboPark);
 					ParkSlider.gameObject.SetActive (true);
 					ParkSlider.GetComponent<Slider>().value += .1f;
-					if(ParkSlider.GetComponent<Slider>().value >= 10)
+					if(ParkSlider.GetComponent<Slider>().value >= .1f)
 					{
 						StartCoroutine(WinWait());
 					}
