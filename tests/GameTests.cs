@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // One class: its tests run one at a time, each on a level built anew (scene and statics reset).
-public class JobTests : Level {
+public class GameTests : Level {
 	HurdelDetection Hd => Robot.GetComponent<HurdelDetection> ();
 	PlayerManager Manager => Cam.GetComponent<PlayerManager> ();
 	float Drag => Truck.GetComponent<Rigidbody> ().drag;
